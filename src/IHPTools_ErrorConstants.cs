@@ -1,6 +1,4 @@
-using Com.HP.Win32.APIs;
 using System.Windows.Forms;
-using Com.HP.Win32.OS;
 
 
 namespace Com.HP.App.HPTools

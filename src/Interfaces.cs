@@ -31,9 +31,4 @@ namespace Com.HP.App.HPTools
 		Running,
 		Stopped
 	}
-
-	/// <summary>
-	/// The event argument is a WMI object from System.Management, not an EventArgs.
-	/// </summary>
-	public delegate void PrintJobEventHandler(object sender, ManagementObject e);
 }

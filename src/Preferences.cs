@@ -1,8 +1,6 @@
 using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
-using Com.HP.App.HPTools.Xml;
-using Com.HP.App.HPTools.Persistence;
 using System.Windows.Forms;
 
 

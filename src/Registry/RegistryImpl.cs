@@ -14,6 +14,26 @@ namespace Com.HP.App.HPTools.Registry
             m_logger = logger;
         }
 
+		public void SetDwordValue(RegistryHive hive, string path, string key, uint value)
+		{
+			WriteValue(hive, path, key, (int)value, RegistryValueKind.DWord);
+		}
+
+		public void SetStringValue(RegistryHive hive, string path, string key, string value)
+		{
+			WriteValue(hive, path, key, value, RegistryValueKind.String);
+		}
+
+		public void SetMultiStringValue(RegistryHive hive, string path, string key, List<string> value)
+		{
+			WriteValue(hive, path, key, value.ToArray(), RegistryValueKind.MultiString);
+		}
+
+		public void SetBinaryValue(RegistryHive hive, string path, string key, byte[] value)
+		{
+			WriteValue(hive, path, key, value, RegistryValueKind.Binary);
+		}
+
 		public string ReadStringValue(RegistryHive hive, string path, string key)
 		{
 			using (RegistryKey regKey = OpenRegKey(hive, path))
@@ -140,6 +160,52 @@ namespace Com.HP.App.HPTools.Registry
 			}
 
 			return regKey;
+		}
+
+		/// <summary>
+		/// Opens the key writable, creating it when missing, and writes the value with its kind.
+		/// </summary>
+		private void WriteValue(RegistryHive hive, string path, string key, object value, RegistryValueKind kind)
+		{
+			RegistryKey regKey = null;
+			try
+			{
+				switch (hive)
+				{
+					case RegistryHive.ClassesRoot:
+						regKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(path);
+						break;
+
+					case RegistryHive.CurrentConfig:
+						regKey = Microsoft.Win32.Registry.CurrentConfig.CreateSubKey(path);
+						break;
+
+					case RegistryHive.CurrentUser:
+						regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
+						break;
+
+					case RegistryHive.LocalMachine:
+						regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(path);
+						break;
+
+					case RegistryHive.Users:
+						regKey = Microsoft.Win32.Registry.Users.CreateSubKey(path);
+						break;
+				}
+				regKey.SetValue(key, value, kind);
+			}
+			catch (Exception ex)
+			{
+				string err = string.Format("Exception writing registry value to key: {0}, {1}", key, ex.Message);
+				m_logger.LogError(err, LogMessageType.FunctionBody);
+			}
+			finally
+			{
+				if (regKey != null)
+				{
+					regKey.Close();
+				}
+			}
 		}
 
         private object ReadValue(RegistryKey regKey, string key)

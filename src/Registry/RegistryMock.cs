@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Com.HP.App.HPTools.HPDebug;
-using Com.HP.Win32.WiaWrapper;
-using Com.HP.App.HPTools.ScanEdge.UIController;
 
 namespace Com.HP.App.HPTools.Registry
 {
