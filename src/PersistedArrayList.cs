@@ -30,6 +30,7 @@ namespace Com.HP.App.HPTools
 			switch (sVersion)
 			{
 			case "1.0":
+				AddRange((object[])info.GetValue("Items", typeof(object[])));
 				break;
 			default:
 				// Any other major.minor stops deserialization with a SerializationException
@@ -69,6 +70,7 @@ namespace Com.HP.App.HPTools
 		{
 			// Ensure that the proper version number gets persisted.
 			info.AddValue("Version", this.Version);
+			info.AddValue("Items", this.ToArray());
 		}
 #endregion
 	}

@@ -28,7 +28,7 @@ namespace Com.HP.App.HPTools
 		{
 			// Only major.minor are checked, so any 1.0.x.y stream loads and every other version
 			// throws.
-			Version version = (Version)info.GetValue("Version", Version.GetType());
+			Version version = (Version)info.GetValue("PersistedHashtableVersion", Version.GetType());
 			string sVersion = version.ToString(2);
 
 			switch (sVersion)
@@ -60,8 +60,9 @@ namespace Com.HP.App.HPTools
 		public override void GetObjectData(SerializationInfo info, 
 			StreamingContext context)
 		{
-			// Ensure that the proper version number gets persisted.
-			info.AddValue("Version", this.Version);
+			// Ensure that the proper version number gets persisted, under a name apart from the
+			// "Version" counter that Hashtable stores.
+			info.AddValue("PersistedHashtableVersion", this.Version);
 
 			// Invoke the parent class' implementation of this method.
 			base.GetObjectData(info, context);

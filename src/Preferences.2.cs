@@ -49,12 +49,13 @@ namespace Com.HP.App.HPTools
 
 		/// <summary>
 		/// These overwrite the "DebugMethods" and "DebugObjects" that SetDebugOptions already
-		/// stored, but the debug output has by then been opened with the manifest values.
+		/// stored, so the debug output is opened again with them.
 		/// </summary>
 		public Preferences(string initialPath, string[] debugType, string[] debugClasses):this(initialPath)
 		{
 			Preferences.SetElement("DebugMethods", debugType);
 			Preferences.SetElement("DebugObjects", debugClasses);
+			OpenDebugOutputSources();
 		}
 
 		/// <summary>

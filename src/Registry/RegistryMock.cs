@@ -471,12 +471,10 @@ namespace Com.HP.App.HPTools.Registry
             {
                 foreach (String key in m_hklmPathRegValues.Keys)
                 {
-                    // This is a plain substring test, not a prefix test, so any stored path that
-                    // contains the given text counts, and the path itself also matches. The list
-                    // is not deduplicated: two deeper paths under the same child each add that
-                    // child's name.
-                    int index = key.IndexOf(path);
-                    if (index != -1)
+                    // Only paths below the given one count, and each child is listed once however
+                    // many deeper paths lie under it.
+                    if (key.StartsWith(path + "\\") &&
+                        !subKeyNames.Contains(GetSubKeyString(key, path)))
                     {
                         subKeyNames.Add(GetSubKeyString(key, path));
                     }
@@ -486,8 +484,8 @@ namespace Com.HP.App.HPTools.Registry
             {
                 foreach (String key in m_hkcrPathRegValues.Keys)
                 {
-                    int index = key.IndexOf(path);
-                    if (index != -1)
+                    if (key.StartsWith(path + "\\") &&
+                        !subKeyNames.Contains(GetSubKeyString(key, path)))
                     {
                         subKeyNames.Add(GetSubKeyString(key, path));
                     }
@@ -497,8 +495,8 @@ namespace Com.HP.App.HPTools.Registry
             {
                 foreach (String key in m_hkccPathRegValues.Keys)
                 {
-                    int index = key.IndexOf(path);
-                    if (index != -1)
+                    if (key.StartsWith(path + "\\") &&
+                        !subKeyNames.Contains(GetSubKeyString(key, path)))
                     {
                         subKeyNames.Add(GetSubKeyString(key, path));
                     }
@@ -508,8 +506,8 @@ namespace Com.HP.App.HPTools.Registry
             {
                 foreach (String key in m_hkcuPathRegValues.Keys)
                 {
-                    int index = key.IndexOf(path);
-                    if (index != -1)
+                    if (key.StartsWith(path + "\\") &&
+                        !subKeyNames.Contains(GetSubKeyString(key, path)))
                     {
                         subKeyNames.Add(GetSubKeyString(key, path));
                     }
@@ -519,8 +517,8 @@ namespace Com.HP.App.HPTools.Registry
             {
                 foreach (String key in m_hkuPathRegValues.Keys)
                 {
-                    int index = key.IndexOf(path);
-                    if (index != -1)
+                    if (key.StartsWith(path + "\\") &&
+                        !subKeyNames.Contains(GetSubKeyString(key, path)))
                     {
                         subKeyNames.Add(GetSubKeyString(key, path));
                     }
@@ -615,15 +613,15 @@ namespace Com.HP.App.HPTools.Registry
         private void SetRegistryValue(RegistryHive hive, string path, string key, Object value)
         {
 
-            // Dictionary.Add throws ArgumentException when the same name is set twice under a
-            // path, so a value cannot be overwritten through the setters.
+            // Setting a name that is already set under a path overwrites its value, as the
+            // registry does.
             switch (hive)
             {
                 case RegistryHive.LocalMachine:
                 {
                     if (m_hklmPathRegValues.ContainsKey(path))
                     {
-                        m_hklmPathRegValues[path].Add(key, value);
+                        m_hklmPathRegValues[path][key] = value;
                     }
                     else
                     {
@@ -639,7 +637,7 @@ namespace Com.HP.App.HPTools.Registry
                 {
                     if (m_hkcrPathRegValues.ContainsKey(path))
                     {
-                        m_hkcrPathRegValues[path].Add(key, value);
+                        m_hkcrPathRegValues[path][key] = value;
                     }
                     else
                     {
@@ -654,7 +652,7 @@ namespace Com.HP.App.HPTools.Registry
                 {
                     if (m_hkccPathRegValues.ContainsKey(path))
                     {
-                        m_hkccPathRegValues[path].Add(key, value);
+                        m_hkccPathRegValues[path][key] = value;
                     }
                     else
                     {
@@ -669,7 +667,7 @@ namespace Com.HP.App.HPTools.Registry
                 {
                     if (m_hkcuPathRegValues.ContainsKey(path))
                     {
-                        m_hkcuPathRegValues[path].Add(key, value);
+                        m_hkcuPathRegValues[path][key] = value;
                     }
                     else
                     {
@@ -684,7 +682,7 @@ namespace Com.HP.App.HPTools.Registry
                 {
                     if (m_hkuPathRegValues.ContainsKey(path))
                     {
-                        m_hkuPathRegValues[path].Add(key, value);
+                        m_hkuPathRegValues[path][key] = value;
                     }
                     else
                     {
@@ -707,12 +705,10 @@ namespace Com.HP.App.HPTools.Registry
         {
             string subKey = string.Empty;
             // Skips the path plus one separator character. Example: key "A\B\C" with path "A"
-            // gives "B\C" and then "B". This assumes the key starts with the path; a key equal to
-            // the path throws ArgumentOutOfRangeException.
+            // gives "B\C" and then "B". The caller passes only keys below the path.
             string subKeyTemp = key.Substring(path.Length+1);
-            // Splits on Path.DirectorySeparatorChar, which is '\' on Windows and so matches
-            // registry path separators.
-            int index = subKeyTemp.IndexOf(Path.DirectorySeparatorChar);
+            // Splits on the registry's own separator, whatever the platform's path separator is.
+            int index = subKeyTemp.IndexOf('\\');
             if (index != -1)
             {
                 subKey = subKeyTemp.Substring(0, index);
