@@ -3,7 +3,6 @@
  * NativeUtils make, done with what Linux has (dlopen/dlsym, /proc, uname).
  */
 #define _GNU_SOURCE
-#include <ctype.h>
 #include <dlfcn.h>
 #include <errno.h>
 #include <signal.h>
