@@ -38,7 +38,7 @@ namespace Com.HP.App.HPTools
 
 					if (obj == null)
 					{
-						obj = new Hashtable();
+						return;
 					}
 
 					obj[key] = value;
@@ -74,7 +74,7 @@ namespace Com.HP.App.HPTools
 
 					if (hashTable == null)
 					{
-						hashTable = new Hashtable();
+						return;
 					}
 
 					hashTable[key] = value;
@@ -89,7 +89,7 @@ namespace Com.HP.App.HPTools
 
 			if (hashTable == null)
 			{
-				hashTable = new Hashtable();
+				return;
 			}
 			hashTable[key] = obj;
 			SetPersistenceObject(null, hashTable);
@@ -113,7 +113,7 @@ namespace Com.HP.App.HPTools
 
 			if (hashTable == null)
 			{
-				hashTable = new Hashtable();
+				return;
 			}
 
 			hashTable[key] = obj;
@@ -135,6 +135,7 @@ namespace Com.HP.App.HPTools
 		protected static Hashtable GetPersistenceObject(string devicePort)
 		{
 			IFormatter formatter = new SoapFormatter();
+			formatter.Binder = new PersistenceBinder();
 			Stream stream = null;
 			Hashtable retValue = null;
 
@@ -155,6 +156,9 @@ namespace Com.HP.App.HPTools
 				OSUtils.SetEveryoneFullAccessFileSecurity( dir.ToString() );
                 
 				stream = new FileStream(dir.ToString(), FileMode.Open, FileAccess.Read, FileShare.Read);
+				// A store that opens but holds nothing readable starts anew; one that cannot be
+				// opened gives null, so that the setters leave it as it is.
+				retValue = new Hashtable();
 
 				if (stream != null && stream.CanRead)
 				{
@@ -259,6 +263,28 @@ namespace Com.HP.App.HPTools
 				}
 			}
 			return dir;
+		}
+
+		/// <summary>
+		/// Lets a store load only the types it holds: this library's and other IObjectPersistence
+		/// types, and the Hashtable, Version and culture types in them. Any other type stops the read.
+		/// </summary>
+		private class PersistenceBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+
+				if (type != null && (typeof(IObjectPersistence).IsAssignableFrom(type) ||
+					type.Assembly == typeof(PersistenceManager).Assembly ||
+					type == typeof(Hashtable) || type == typeof(Version) ||
+					(type.Assembly == typeof(Version).Assembly && type.Namespace == "System.Globalization")))
+				{
+					return type;
+				}
+
+				throw new SerializationException(string.Format("Type {0} is not stored by PersistenceManager.", typeName));
+			}
 		}
 	}
 

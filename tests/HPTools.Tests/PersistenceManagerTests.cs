@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using Xunit;
 
 namespace Com.HP.App.HPTools.Tests
@@ -54,6 +55,40 @@ namespace Com.HP.App.HPTools.Tests
 			Assert.Equal(1, manager["USB001", "count"]);
 			Assert.Null(manager["USB002", "count"]);
 			Assert.Null(PersistenceManager.GetObject("name"));
+		}
+
+		[Fact]
+		public void AStoreHoldingATypeItDoesNotStoreIsNotLoaded()
+		{
+			TestApp.Load();
+			PersistenceManager manager = new PersistenceManager();
+			// The same store another local user could leave in place of the file.
+			manager["link"] = new Uri("http://localhost/");
+
+			object read = null;
+			string written = TestApp.Capture(delegate { read = manager["link"]; });
+
+			Assert.Null(read);
+			Assert.Contains("Persistance Deserialization Error: Type System.Uri is not stored by PersistenceManager.", written);
+		}
+
+		[Fact]
+		public void ASetWhileTheStoreCannotBeOpenedLeavesItAsItIs()
+		{
+			TestApp.Load();
+			PersistenceManager.SetObject("kept", new PersistedString("first"));
+			string appName = (string)Preferences.GetValue("AppName");
+			string store = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+				"Velvito-Calmelix", appName, "Settings", appName + "_Storage.bin");
+
+			// Another writer holds the store while it is read, and lets it go before it is written.
+			using (FileStream writer = new FileStream(store, FileMode.Open, FileAccess.Write, FileShare.None))
+			{
+				TestApp.Capture(delegate { PersistenceManager.SetObject("added", new PersistedString("second")); },
+					delegate(string line) { if (line.StartsWith("Persistance Error")) writer.Close(); });
+			}
+
+			Assert.Equal("first", ((PersistedString)PersistenceManager.GetObject("kept")).StringValue);
 		}
 
 		[Fact]

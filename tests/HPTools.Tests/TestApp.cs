@@ -39,12 +39,13 @@ namespace Com.HP.App.HPTools.Tests
 		}
 
 		/// <summary>
-		/// What the action writes to the console, the debug output's DebugStdOut among it.
+		/// What the action writes to the console, the debug output's DebugStdOut among it. Each line
+		/// is handed to onLine, where there is one, on the thread that writes it.
 		/// </summary>
-		public static string Capture(Action action)
+		public static string Capture(Action action, Action<string> onLine = null)
 		{
 			TextWriter console = Console.Out;
-			StringWriter text = new StringWriter();
+			StringWriter text = new LineWriter(onLine);
 			Console.SetOut(TextWriter.Synchronized(text));
 			try
 			{
@@ -55,6 +56,25 @@ namespace Com.HP.App.HPTools.Tests
 				Console.SetOut(console);
 			}
 			return text.ToString();
+		}
+
+		private class LineWriter : StringWriter
+		{
+			private readonly Action<string> m_onLine;
+
+			public LineWriter(Action<string> onLine)
+			{
+				m_onLine = onLine;
+			}
+
+			public override void WriteLine(string value)
+			{
+				base.WriteLine(value);
+				if (m_onLine != null)
+				{
+					m_onLine(value);
+				}
+			}
 		}
 	}
 }
