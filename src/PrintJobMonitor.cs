@@ -32,8 +32,8 @@ namespace Com.HP.App.HPTools
         /// <summary>
         /// WMI PrintJob Event Monitor
         /// </summary>
-        private static Timer _timer;
-        private static TimerCallback _timerDelegate;
+        private Timer _timer;
+        private TimerCallback _timerDelegate;
 
         /// <summary>
         /// specifies whether or not the monitoring timer is created yet
@@ -89,7 +89,11 @@ namespace Com.HP.App.HPTools
         private void Cleanup()
         {
             _timer.Dispose();
-            _printJobSearch.Dispose();
+            // Waits for a poll that is still running, so the searcher is not disposed under it.
+            lock (this)
+            {
+                _printJobSearch.Dispose();
+            }
         }
 
         /// <summary>
@@ -111,6 +115,8 @@ namespace Com.HP.App.HPTools
             {
                 DebugOutput.WriteLine(GetType().Name + ": Stop the tracker thread...", 3);
 
+                // The tracker thread creates the timer, so it is let finish before the timer is disposed.
+                _tracker.Join();
                 Cleanup();
                 _tracker.Abort();
 
@@ -158,7 +164,9 @@ namespace Com.HP.App.HPTools
                 doPolling = false;
             }
 
-            if (doPolling)
+            // A poll that comes while the last one still runs is skipped, so that the searcher and
+            // the handlers run on one thread at a time.
+            if (doPolling && Monitor.TryEnter(this))
             {
                 try
                 {
@@ -178,6 +186,10 @@ namespace Com.HP.App.HPTools
                 catch (Exception e)
                 {
                     DebugOutput.WriteLine(this.GetType().Name + ":Print job enumeration is failing. {0}", 3, e.Message);
+                }
+                finally
+                {
+                    Monitor.Exit(this);
                 }
             }
 

@@ -41,6 +41,26 @@ namespace Com.HP.App.HPTools.Tests
 		}
 
 		[Fact]
+		public void APollThatComesWhileTheLastStillRunsIsSkipped()
+		{
+			int hour = DateTime.Now.Hour;
+			PrintJobMonitor monitor = Monitor((hour + 2) % 24 + "," + (hour + 3) % 24, 0, 60);
+			ManualResetEvent firstPollDone = new ManualResetEvent(false);
+
+			// The first poll is held in its console line for over two timer periods.
+			string polled = TestApp.Capture(delegate
+			{
+				monitor.StartTracking();
+				Thread.Sleep(2300);
+				firstPollDone.Set();
+				monitor.StopListening();
+				Thread.Sleep(300);
+			}, delegate(string line) { if (line.Contains(Failing)) firstPollDone.WaitOne(); });
+
+			Assert.Equal(2, polled.Split(new[] { Failing }, StringSplitOptions.None).Length);
+		}
+
+		[Fact]
 		public void NoPollHappensInsideTheDailyQuietWindow()
 		{
 			int hour = DateTime.Now.Hour;
