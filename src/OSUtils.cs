@@ -294,8 +294,9 @@ namespace Com.HP.App.HPTools
                 {
                     if (_isWow64Process(procHnd, out retVal))
                     {
-                        // a process not running under WOW64 is native
-                        return !retVal;
+                        // a process not running under WOW64 is native, and native is x64 only on
+                        // a 64-bit OS
+                        return !retVal && Environment.Is64BitOperatingSystem;
                     }
                     else
                     {
