@@ -224,7 +224,7 @@ namespace Com.HP.App.HPTools
 	class Module
 	{
 		[DllImport("kernel32.dll")]
-		private static extern int SetProcessWorkingSetSize(IntPtr process,int minimumWorkingSetSize, int maximumWorkingSetSize);
+		private static extern int SetProcessWorkingSetSize(IntPtr process,IntPtr minimumWorkingSetSize, IntPtr maximumWorkingSetSize);
 
 		#region Instance Variables
 		private IStartupModule _theModule;
@@ -340,7 +340,7 @@ namespace Com.HP.App.HPTools
 
 				if(Environment.OSVersion.Platform == PlatformID.Win32NT)
 				{
-					SetProcessWorkingSetSize((System.Diagnostics.Process.GetCurrentProcess()).Handle, minSet, maxSet);
+					SetProcessWorkingSetSize((System.Diagnostics.Process.GetCurrentProcess()).Handle, (IntPtr)minSet, (IntPtr)maxSet);
 				}
 			}
 			catch (Exception ex)

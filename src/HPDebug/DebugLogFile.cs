@@ -180,7 +180,7 @@ namespace Com.HP.App.HPTools.HPDebug
 				catch (Exception e)
 				{
 					// Logging errors are swallowed so that a log problem never stops the caller.
-					Console.WriteLine("Problem with log file: ",3,e.Message);
+					Console.WriteLine("Problem with log file: {0}", e.Message);
 					if (streamWriter != null)
 					{
 						streamWriter.Close();

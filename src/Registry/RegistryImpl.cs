@@ -83,7 +83,8 @@ namespace Com.HP.App.HPTools.Registry
 				}
 			}
 
-			return 0;
+			throw new RegKeyNotFoundException(
+				string.Format("Registry path, {0}, not found", path));
 		}
 
 		public byte[] ReadBinaryValue(RegistryHive hive, string path, string key)
