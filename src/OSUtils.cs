@@ -281,7 +281,7 @@ namespace Com.HP.App.HPTools
             if (fnPtr != IntPtr.Zero)
             {
                 _isWow64Process = (IsWow64ProcessHandler)Marshal.GetDelegateForFunctionPointer(
-                    (IntPtr)fnPtr, typeof(IsWow64ProcessHandler));
+                    fnPtr, typeof(IsWow64ProcessHandler));
             }
 
             // The function exists.

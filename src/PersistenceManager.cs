@@ -306,7 +306,7 @@ namespace Com.HP.App.HPTools
 			switch (v)
 			{
 				case "1.0":
-					_boolean = (bool)info.GetBoolean("BooleanValue");
+					_boolean = info.GetBoolean("BooleanValue");
 					break;
 				default:
 					s = string.Format("PersistedBoolean: Version {0} is not supported.", readingVersion.ToString(2));

@@ -276,7 +276,7 @@ namespace Com.HP.App.HPTools
 			string[]										debugObjs			= new string[debugTypes.Length];
 			for( int xx = 0; xx < debugTypes.Length; xx++ )
 			{
-				string					debugType			= (string)debugTypes[xx];
+				string					debugType			= debugTypes[xx];
 				foreach( ManifestDebuggingDebugMethodsDebugMethod type in manMethodItems )
 				{
 					string					methodType			= type.type;

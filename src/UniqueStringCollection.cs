@@ -107,7 +107,7 @@ namespace Com.HP.App.HPTools
             // constructor reads back.
             string[] list = new string[Count];
             CopyTo(list, 0);
-            info.AddValue("UniqueStringCollection", (object)(list));
+            info.AddValue("UniqueStringCollection", list);
         }
         #endregion
     }
