@@ -288,8 +288,7 @@ namespace Com.HP.App.HPTools
             if (_isWow64Process != null)
             {
                 bool retVal;
-                int int32 = processId.ToInt32();
-                IntPtr procHnd = OpenProcess(PROCESS_QUERY_INFORMATION, false, int32);
+                IntPtr procHnd = OpenProcess(PROCESS_QUERY_INFORMATION, false, processId.ToInt32());
                 try
                 {
                     if (_isWow64Process(procHnd, out retVal))

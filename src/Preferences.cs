@@ -68,8 +68,7 @@ namespace Com.HP.App.HPTools
 			string					test	= sb.ToString();
 			if( test.EndsWith("\\") )
 			{
-				int		index		= test.LastIndexOf("\\");
-				sb.Remove(index, 1);
+				sb.Remove(test.LastIndexOf("\\"), 1);
 			}
 			SetElement("RootDirectory", sb.ToString());
 			SetElement("DefaultsDirectory", sb.ToString() + @"\defaults");
@@ -109,8 +108,7 @@ namespace Com.HP.App.HPTools
 				try
 				{
 					XmlSerializer	ser			= new XmlSerializer(DynXmlType);
-					object				dynXmlObj	= ser.Deserialize(xmlStream);
-					return dynXmlObj;
+					return ser.Deserialize(xmlStream);
 				}
 				catch(Exception ex)
 				{
@@ -131,10 +129,9 @@ namespace Com.HP.App.HPTools
 		{
 			get
 			{
-				FileStream		stream		= new FileStream(GetValue("DefaultsDirectory")
+				return new FileStream(GetValue("DefaultsDirectory")
 					+ "\\manifest.xml",
 					FileMode.Open, FileAccess.Read, FileShare.Read);
-				return stream;
 			}
 		}
 
@@ -233,9 +230,7 @@ namespace Com.HP.App.HPTools
 			{
 				// The number is parsed as a 32-bit integer, so values above Int32.MaxValue fail
 				// even on 64-bit.
-				int				valInt		= Int32.Parse(manValue.Value);
-				IntPtr			valPtr		= (IntPtr)valInt;
-				retVal = valPtr;
+				retVal = (IntPtr)Int32.Parse(manValue.Value);
 			}
 			else if( manValue.dataType.Equals("short") )
 				retVal = Int16.Parse(manValue.Value);

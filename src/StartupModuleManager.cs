@@ -135,8 +135,7 @@ namespace Com.HP.App.HPTools
 				try
 				{
 					XmlSerializer xs = new XmlSerializer(_xmlType);
-					object retObj = xs.Deserialize(str);
-					return retObj;
+					return xs.Deserialize(str);
 				}
 				catch (Exception e)
 				{
@@ -322,15 +321,11 @@ namespace Com.HP.App.HPTools
 		{
 			IntPtr minWorkingSet;
 			IntPtr maxWorkingSet;
-			Int32 minSet;
-			Int32 maxSet;
 
 			// Check to see if we have stored preferences
 			minWorkingSet = (IntPtr)Preferences.GetValue("MinWorkingSet");
-			minSet = minWorkingSet.ToInt32();
 
 			maxWorkingSet = (IntPtr)Preferences.GetValue("MaxWorkingSet");
-			maxSet = maxWorkingSet.ToInt32();
 
 			// Try to reset the min and max working sets immediately.
 			try
@@ -340,7 +335,7 @@ namespace Com.HP.App.HPTools
 
 				if(Environment.OSVersion.Platform == PlatformID.Win32NT)
 				{
-					SetProcessWorkingSetSize((System.Diagnostics.Process.GetCurrentProcess()).Handle, (IntPtr)minSet, (IntPtr)maxSet);
+					SetProcessWorkingSetSize((System.Diagnostics.Process.GetCurrentProcess()).Handle, minWorkingSet, maxWorkingSet);
 				}
 			}
 			catch (Exception ex)

@@ -109,8 +109,7 @@ namespace Com.HP.App.HPTools.HPDebug
 					OSUtils.SetEveryoneFullAccessFileSecurity(m_logFile);
 				}
 
-				DateTime now = DateTime.Now;
-				string dateTime = now.ToString("r")+"; ";
+				string dateTime = DateTime.Now.ToString("r")+"; ";
 				// The length is read after the write, so the entry that crosses the limit still
 				// goes into the current file before it is rolled.
 				FileInfo info = new FileInfo(m_logFile);

@@ -126,11 +126,10 @@ namespace Com.HP.App.HPTools.LogTools
         /// <returns>Integer representing milliseconds</returns>
         private int DateTimeToMS(DateTime dateTime)
         {
-            int dt = dateTime.Millisecond +
+            return dateTime.Millisecond +
             (dateTime.Second * 1000) +
             (dateTime.Minute * 60 * 1000) +
             (dateTime.Hour * 60 * 60 * 1000);
-            return dt;
         }
         #endregion
 

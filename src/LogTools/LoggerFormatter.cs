@@ -20,11 +20,9 @@ namespace Com.HP.App.HPTools.LogTools
 
 		private string FormatTimeStamp()
 		{
-			DateTime		now			= DateTime.Now;
 			// Time of day only, to hundredths of a second, e.g. "14:03:07.25"; the date is
 			// dropped.
-			string			timeStr		= now.ToLocalTime().ToString("HH:mm:ss.ff");
-			return timeStr;
+			return DateTime.Now.ToLocalTime().ToString("HH:mm:ss.ff");
 		}
 
 		/// <summary>
