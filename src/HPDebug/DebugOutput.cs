@@ -201,11 +201,9 @@ namespace Com.HP.App.HPTools.HPDebug
             {
                 StringBuilder b = new StringBuilder();
 
-                foreach (byte async in bytes)
+                foreach (byte dataByte in bytes)
                 {
-                    char character = (char)async;
-                    
-                    b.Append( character );
+                    b.Append( (char)dataByte );
                 }
 
                 for (int x = 0; x < m_debugOutput.Length; ++x)
