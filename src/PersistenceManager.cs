@@ -168,11 +168,11 @@ namespace Com.HP.App.HPTools
 			// Handle object graph deserialization due to additions and deletions of class members
 			catch (SerializationException serEx)
 			{
-                DebugOutput.WriteLine("Persistance Deserialization Error: {0}", 1, serEx.Message);
+                DebugOutput.WriteLine("Persistance Deserialization Error: {0}", MessageDepth.MIN, serEx.Message);
             }
 			catch (Exception e)
 			{
-				DebugOutput.WriteLine("Persistance Error: {0}", 1, e.Message);
+				DebugOutput.WriteLine("Persistance Error: {0}", MessageDepth.MIN, e.Message);
 			}
 			finally
 			{
@@ -215,11 +215,11 @@ namespace Com.HP.App.HPTools
 			} 
 			catch (SerializationException sEx)
 			{
-				DebugOutput.WriteLine("Persistance Serialization Error: " + sEx.Message, 1);
+				DebugOutput.WriteLine("Persistance Serialization Error: " + sEx.Message, MessageDepth.MIN);
 			}
 			catch (Exception ex)
 			{
-				DebugOutput.WriteLine("Persistance Error: " + ex.Message, 1);
+				DebugOutput.WriteLine("Persistance Error: " + ex.Message, MessageDepth.MIN);
 			}
 			finally
 			{

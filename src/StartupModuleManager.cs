@@ -139,7 +139,7 @@ namespace Com.HP.App.HPTools
 				}
 				catch (Exception e)
 				{
-					Com.HP.App.HPTools.HPDebug.DebugOutput.WriteLine("---> Device.DynamicObj:  Error: " + e.Message, 1);
+					Com.HP.App.HPTools.HPDebug.DebugOutput.WriteLine("---> Device.DynamicObj:  Error: " + e.Message, MessageDepth.MIN);
 					throw e;
 				}
 				finally
